@@ -17,6 +17,7 @@ public class BackgroundMusicManager : MonoBehaviour
 
         firstInstance = true;
         DontDestroyOnLoad(gameObject);
+        StartCoroutine("Increase");
     }
 
     /// <summary>

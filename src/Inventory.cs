@@ -162,6 +162,7 @@ public class Inventory : MonoBehaviour
                 itemObj.GetComponent<ItemData>().item = itemToAdd;
                 itemObj.GetComponent<ItemData>().Slot = i;
                 itemObj.GetComponent<UnityEngine.UI.Image>().sprite = GetSpriteBySlug(itemToAdd.Slug);
+                FindObjectOfType<ItemNotify>().Activate();
                 break;
             }
         }

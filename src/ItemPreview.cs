@@ -23,6 +23,11 @@ public class ItemPreview : MonoBehaviour
         // Removes only listeners added from code. Listeners set in the Inspector stay.
         btn.onClick.RemoveAllListeners();
 
+        // The button is shown before its label is looked up: GetComponentInChildren finds nothing
+        // under an inactive object.
+        img.gameObject.SetActive(true);
+        btn.gameObject.SetActive(true);
+
         switch (itemData.item.Type)
         {
             case Item.ItemType.Consumable:
@@ -32,9 +37,6 @@ public class ItemPreview : MonoBehaviour
                 btn.GetComponentInChildren<Text>().text = "EQUIP";
                 break;
         }
-
-        img.gameObject.SetActive(true);
-        btn.gameObject.SetActive(true);
 
         // No use button for a potion at full health, or for an item already equipped.
         if (itemData.item.Type == Item.ItemType.Consumable && FindObjectOfType<PlayerState>().Health >= Game.Current.GetMaxHealth())

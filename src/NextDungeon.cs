@@ -26,6 +26,15 @@ public class NextDungeon : MonoBehaviour
 
         DataFields[3].text = string.Format("Time in Area\n<color=#5ECEEA>{0:00}:{1:00}:{2:00}</color>", timePlayed.Hours, timePlayed.Minutes, timePlayed.Seconds);
 
+        // Reward is 1.5 times the experience gained in the area, truncated; for example 45 gained
+        // gives 67.
+        rewardExp = (int)((Game.Current.myHero.TotalExperience- Game.Current.oldValues[1]) * 1.5f);
+        // The '$' placeholder is replaced by a newline on the next line.
+        AdBtn.GetComponentInChildren<Text>().text = $"Watch Advert$<size=20><color=#5ECEEA>Free " + rewardExp + " XP!</color></size>";
+        AdBtn.GetComponentInChildren<Text>().text = AdBtn.GetComponentInChildren<Text>().text.Replace('$', '\n');
+
+        // The label is written before the button may be hidden: GetComponentInChildren finds
+        // nothing under an inactive object.
         //// ADS
         if(UnityEngine.Random.Range(0,100) > 40)
         {
@@ -36,14 +45,6 @@ public class NextDungeon : MonoBehaviour
         {
             AdBtn.gameObject.SetActive(false);
         }
-        
-
-        // Reward is 1.5 times the experience gained in the area, truncated; for example 45 gained
-        // gives 67.
-        rewardExp = (int)((Game.Current.myHero.TotalExperience- Game.Current.oldValues[1]) * 1.5f);
-        // The '$' placeholder is replaced by a newline on the next line.
-        AdBtn.GetComponentInChildren<Text>().text = $"Watch Advert$<size=20><color=#5ECEEA>Free " + rewardExp + " XP!</color></size>";
-        AdBtn.GetComponentInChildren<Text>().text = AdBtn.GetComponentInChildren<Text>().text.Replace('$', '\n');
     }
 
     private float getBase(float x)

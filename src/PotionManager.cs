@@ -45,7 +45,7 @@ public class PotionManager : MonoBehaviour {
 
         for (int i = 0; i < Game.Current.Inventory.Count; i++)
         {
-            if(Game.Current.Inventory[i].ID != -1 && Game.Current.Inventory[i].Type == Type.Potion)
+            if(Game.Current.Inventory[i].ID != -1 && Game.Current.Inventory[i].Type == Item.ItemType.Consumable)
             {
                 Potions.Add(i);
             }

@@ -58,7 +58,7 @@ public class Slot : MonoBehaviour, IDropHandler {
         {
             // An equipped non-potion cannot be recycled; Equipped maps a TypeID to the slot index
             // holding it.
-            if (ItemDropped.item.Type != Type.Potion && Game.Current.Equipped[ItemDropped.item.TypeID] == ItemDropped.Slot)
+            if (ItemDropped.item.Type != Item.ItemType.Consumable && Game.Current.Equipped[ItemDropped.item.TypeID] == ItemDropped.Slot)
                 return;
 
             // Close the preview before destroying the item it shows, so it is not left pointing at
