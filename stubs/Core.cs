@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -28,10 +27,10 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
     }
 
+    /// <summary>Nothing in the game turns: a rotation is only handed on.</summary>
     public struct Quaternion
     {
-        public float x, y, z, w;
-        public static Quaternion identity => new Quaternion { w = 1f };
+        public static Quaternion identity => default;
     }
 
     public struct Color
@@ -46,8 +45,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public override string ToString() => $"RGBA({r:0.###}, {g:0.###}, {b:0.###}, {a:0.###})";
     }
 
     public struct Rect
@@ -59,9 +56,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+        internal static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static int RoundToInt(float f) => (int)MathF.Round(f);
     }
 
     public static class Random
@@ -86,7 +82,7 @@ namespace UnityEngine
         public static int height => 720;
     }
 
-    public enum KeyCode { None, Escape, Space, Return, F8 }
+    public enum KeyCode { None, F8 }
 
     public static class Input
     {

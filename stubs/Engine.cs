@@ -42,8 +42,6 @@ namespace UnityEngine
         /// <summary>Adds a scene to the build list; its index is its place in the list.</summary>
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
 
-        public static string SceneName(int index) => scenes[index].name;
-
         /// <summary>Marks a hierarchy as an asset: in no scene, so it gets no Awake, Start or Update and no Find sees it.</summary>
         public static GameObject Prefab(GameObject root)
         {
@@ -82,7 +80,7 @@ namespace UnityEngine
         /// <summary>Runs frames for that many seconds of game time.</summary>
         public static void Run(float seconds)
         {
-            for (int i = 0; i < Mathf.RoundToInt(seconds / Time.deltaTime); i++)
+            for (int i = 0; i < MathF.Round(seconds * 60); i++)
                 Frame();
         }
 

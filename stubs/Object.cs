@@ -29,9 +29,10 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj) => Engine.toDestroy.Add(obj as GameObject ?? ((Component)obj).gameObject);
+        /// <summary>Takes effect at the end of the frame. The game destroys whole objects only.</summary>
+        public static void Destroy(Object obj) => Engine.toDestroy.Add((GameObject)obj);
 
-        public static void DontDestroyOnLoad(Object target) => ((target as GameObject) ?? ((Component)target).gameObject).persistent = true;
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).persistent = true;
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -175,6 +176,7 @@ namespace UnityEngine
 
         internal void Step()
         {
+            done = true;
             Engine.Call(() => done = !routine.MoveNext(), owner, "coroutine");
             // WaitForEndOfFrame and null resume in the next pass, which runs once a frame.
             resumeAt = !done && routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0f;

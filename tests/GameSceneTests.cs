@@ -111,9 +111,9 @@ public class GameSceneTests : Play
         Do("tap StatsButton");
         Assert.True(controller.isPaused && player.Item.All(panel => panel.activeSelf));
         var rock = Find<BackgroundItem>().transform;
-        var (x, time, health) = (rock.position.x, Hero.TimePlayed, player.Health);
-        Engine.Run(1);
-        Assert.Equal((x, time, health), (rock.position.x, Hero.TimePlayed, player.Health));
+        var (x, time, health, rocks) = (rock.position.x, Hero.TimePlayed, player.Health, Object.FindObjectsOfType<BackgroundItem>().Length);
+        Engine.Run(3);
+        Assert.Equal((x, time, health, rocks), (rock.position.x, Hero.TimePlayed, player.Health, Object.FindObjectsOfType<BackgroundItem>().Length));
         Assert.Equal(0f, player.GetComponent<Animator>().speed);
         Do("tap StatsButton");
         Assert.True(!controller.isPaused && player.Item.All(panel => !panel.activeSelf));

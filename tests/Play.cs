@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Plays the game as host/ builds it, in a save folder of its own.</summary>
-public abstract class Play
+public abstract class Play : IDisposable
 {
     protected readonly string SaveFile = Path.Combine(Directory.CreateTempSubdirectory().FullName, "saveFile.tiny");
 
@@ -16,6 +16,9 @@ public abstract class Play
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.GetDirectoryName(SaveFile));
         UnityEngine.Random.InitState(7);
     }
+
+    /// <summary>No script threw: Unity would have logged it as an error.</summary>
+    public void Dispose() => Assert.Empty(Engine.Errors);
 
     /// <summary>Scene 0, then two seconds of frames into the Game scene and its first frame.</summary>
     protected void StartGame(string save = null)
