@@ -14,10 +14,10 @@ public static class Scenes
     public static void Intro()
     {
         Make("Intro", null, 0, 0, typeof(IntroScene));
+        string[] names = { "Intro", "Results", "Game" };
         var sounds = new Sound[3];
         for (int i = 0; i < sounds.Length; i++)
         {
-            string[] names = { "Intro", "Results", "Game" };
             sounds[i] = new Sound
             {
                 ClipName = names[i], Clip = Asset<AudioClip>(names[i] + "Music"), Group = Asset<AudioMixerGroup>(names[i]),

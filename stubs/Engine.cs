@@ -235,8 +235,7 @@ namespace UnityEngine
         /// <summary>A tap: the object's IPointerClickHandlers, then the next frame.</summary>
         public static void Tap(GameObject target)
         {
-            foreach (var handler in target.components.OfType<IPointerClickHandler>().ToList())
-                Call(() => handler.OnPointerClick(new PointerEventData { position = target.transform.position }), handler as Object, "OnPointerClick");
+            Send<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData { position = target.transform.position }));
             Frame();
         }
 
@@ -244,16 +243,18 @@ namespace UnityEngine
         public static void Drag(GameObject dragged, GameObject target)
         {
             var data = new PointerEventData { position = dragged.transform.position, pointerDrag = dragged };
-            foreach (var h in dragged.components.OfType<IBeginDragHandler>().ToList())
-                Call(() => h.OnBeginDrag(data), h as Object, "OnBeginDrag");
+            Send<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
             data.position = target.transform.position;
-            foreach (var h in dragged.components.OfType<IDragHandler>().ToList())
-                Call(() => h.OnDrag(data), h as Object, "OnDrag");
-            foreach (var h in target.components.OfType<IDropHandler>().ToList())
-                Call(() => h.OnDrop(data), h as Object, "OnDrop");
-            foreach (var h in dragged.components.OfType<IEndDragHandler>().ToList())
-                Call(() => h.OnEndDrag(data), h as Object, "OnEndDrag");
+            Send<IDragHandler>(dragged, h => h.OnDrag(data));
+            Send<IDropHandler>(target, h => h.OnDrop(data));
+            Send<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
             Frame();
+        }
+
+        static void Send<T>(GameObject target, Action<T> handle)
+        {
+            foreach (var handler in target.components.OfType<T>().ToList())
+                Call(() => handle(handler), handler as Object, typeof(T).Name);
         }
 
         /// <summary>A key: Input.GetKeyDown answers true in the next frame, which runs.</summary>
