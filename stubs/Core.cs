@@ -155,14 +155,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object, new()
-        {
-            var folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
-            foreach (var file in Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0])
-                if (Path.GetFileNameWithoutExtension(file) == Path.GetFileName(path))
-                    return Asset<T>(file);
-            return null;
-        }
+        public static T Load<T>(string path) where T : Object, new() =>
+            Array.Find(LoadAll<T>(Path.GetDirectoryName(path)), asset => asset.name == Path.GetFileName(path));
 
         public static T[] LoadAll<T>(string path) where T : Object, new()
         {

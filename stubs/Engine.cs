@@ -108,11 +108,10 @@ namespace UnityEngine
 
         internal static IEnumerable<T> InPlay<T>()
         {
-            foreach (var go in objects.ToList())
-                if (go.inPlay && go.activeInHierarchy)
-                    foreach (var c in go.components)
-                        if (c is T t)
-                            yield return t;
+            foreach (var go in Objects)
+                foreach (var c in go.components)
+                    if (c is T t)
+                        yield return t;
         }
 
         static int Order(MonoBehaviour m) => m.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;

@@ -134,7 +134,9 @@ public class GameSceneTests : Play
     {
         StartGame("{\"myHero\": {\"Level\": 3, \"ExperienceToNext\": 180, \"TotalExperience\": 300, \"Kills\": 10, \"TimePlayed\": 3650.5, \"DungeonFloor\": 1}}");
         Find<Controller>().EnemiesPerFloor = 1;
-        KillAnEnemy();
+        var controller = SpawnOnly(0);
+        RunUntil(() => !controller.isMoving);
+        Do("tap Enemy", "wait 0.5", "tap Enemy");
         RunUntil(() => SceneManager.GetActiveScene().name == "Results", 2);
         Assert.Equal(2, Hero.DungeonFloor);
         Assert.Contains("\"DungeonFloor\":2", File.ReadAllText(SaveFile));

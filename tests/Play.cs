@@ -54,16 +54,6 @@ public abstract class Play : IDisposable
         return controller;
     }
 
-    /// <summary>Walks to the first enemy and kills it with two taps, the player's cooldown apart.</summary>
-    protected static EnemyState KillAnEnemy()
-    {
-        var controller = SpawnOnly(0);
-        RunUntil(() => !controller.isMoving);
-        var enemy = Find<EnemyState>();
-        Do("tap Enemy", "wait 0.5", "tap Enemy");
-        return enemy;
-    }
-
     protected static GameObject ItemIn(int slot) => Find<Inventory>().slots[slot].GetComponentInChildren<ItemData>()?.gameObject;
     protected static GameObject UseButton => Find<ItemPreview>().transform.GetChild(1).gameObject;
 }
