@@ -75,6 +75,11 @@ public class DynamicAudio : MonoBehaviour
         SceneManager.activeSceneChanged += ChangedActiveScene;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= ChangedActiveScene;
+    }
+
     void Start()
     {
         for (int i = 0; i < Sounds.Length; i++)

@@ -63,9 +63,8 @@ public class PlayerState : MonoBehaviour {
             return;
 
         // Damage scales with the dungeon floor and is reduced by a quarter of Defense; for example
-        // 10 damage on floor 3 with Defense 8 removes 28. A high Defense makes this negative and
-        // heals.
-        Health -= (dmg * Game.Current.myHero.DungeonFloor) - (Game.Current.myHero.Defense * 0.25f);
+        // 10 damage on floor 3 with Defense 8 removes 28. A high Defense brings it down to zero.
+        Health -= Mathf.Max(0, (dmg * Game.Current.myHero.DungeonFloor) - (Game.Current.myHero.Defense * 0.25f));
         anim.SetTrigger("Hit");
         GetComponent<AudioSource>().PlayOneShot(onHit);
 

@@ -58,6 +58,7 @@ namespace UnityEngine
     {
         internal static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float Max(float a, float b) => a > b ? a : b;
     }
 
     public static class Random

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop: the build list of scenes, scene loads, Awake / Start /
-// Update, coroutines, Destroy, Instantiate and the input that the host program delivers. Not Unity's
-// code: written from the calls the game makes. Engine is the stand-in's own driving surface.
+// Update, coroutines, Destroy and OnDestroy, Instantiate and the input that the host program
+// delivers. Not Unity's code: written from the calls the game makes. Engine is the stand-in's own
+// driving surface.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -166,7 +167,11 @@ namespace UnityEngine
             go.destroyed = true;
             go.transform.destroyed = true;
             foreach (var c in go.components)
+            {
+                if (c is MonoBehaviour m && m.awoken)
+                    Invoke(m, "OnDestroy");
                 c.destroyed = true;
+            }
             objects.Remove(go);
             foreach (var child in go.transform.children)
                 MarkDestroyed(child.gameObject);

@@ -54,6 +54,9 @@ public class GameSceneTests : Play
         Assert.False(controller.enableSpawning);
         Engine.Run(2.5f);
         Assert.Equal(200f - 21f, player.Health);
+        Hero.Defense = 280;
+        Engine.Run(2);
+        Assert.Equal(200f - 21f, player.Health);
         Do("tap Enemy", "tap Enemy");
         Assert.Equal(10f, enemy.Health);
         Do("wait 0.5", "tap Enemy");
