@@ -65,13 +65,12 @@ public class Game
         {
             myHero.Level++;
             myHero.SkillPoints++;
-            int ExperienceToNext;
+            int remainingExperience = myHero.Experience - myHero.ExperienceToNext;
 
-            ExperienceToNext = myHero.Experience - (myHero.ExperienceToNext);
-            // Uses integer arithmetic, evaluated left to right, with the new level. Level 2:
-            // 50/4=12, *10/10=12, so 120. Level 5: 125/4=31, so 310.
-            myHero.ExperienceToNext = 10 * (25 * myHero.Level / 4 * 10 / 10);
-            myHero.Experience = ExperienceToNext;
+            // Uses integer arithmetic with the new level. Level 2: 50/4=12, so 120. Level 5:
+            // 125/4=31, so 310.
+            myHero.ExperienceToNext = 10 * (25 * myHero.Level / 4);
+            myHero.Experience = remainingExperience;
         }
     }
 
