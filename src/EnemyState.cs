@@ -38,9 +38,9 @@ public class EnemyState : MonoBehaviour, IPointerClickHandler
         Player = FindObjectOfType<PlayerState>();
         // Player.Health / (Player.Health / 2) is 2, so this is floor * BaseValue[0] * 1.25; floor
         // 4 with BaseValue[0] 8 gives 40. BaseValue needs at least two entries.
-        Health = Player.Health / (Player.Health / 2) * (float)Game.Current.myHero.DungeonFloor * ((BaseValue[0] / 8f)*5f);
+        Health = Player.Health / (Player.Health / 2) * Game.Current.myHero.DungeonFloor * ((BaseValue[0] / 8f)*5f);
         // With player health 100, BaseValue[1] 20 and floor 3, damage is 200 / 20 + 3 = 13.
-        Damage = (Player.Health * 2) / (float)BaseValue[1] + (float)Game.Current.myHero.DungeonFloor;
+        Damage = (Player.Health * 2) / BaseValue[1] + Game.Current.myHero.DungeonFloor;
         HealthBar.maxValue = Health;
         HealthBar.value = Health;
         HealthBar.gameObject.SetActive(false);
