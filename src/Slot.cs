@@ -117,11 +117,10 @@ public class Slot : MonoBehaviour, IDropHandler {
         }
         else if (Game.Current.itemEquipped(A) && Game.Current.itemEquipped(B))
         {
-            // Both TypeIDs are read before either write, so the two equipped indices trade places.
-            int C = A;
-
+            // Both TypeIDs are read from the inventory, which neither write changes, so the two
+            // equipped indices trade places.
             Game.Current.Equipped[Game.Current.Inventory[A].TypeID] = B;
-            Game.Current.Equipped[Game.Current.Inventory[B].TypeID] = C;
+            Game.Current.Equipped[Game.Current.Inventory[B].TypeID] = A;
         }
 
     }
