@@ -20,17 +20,17 @@ public class NextDungeon : MonoBehaviour
         DataFields[1].text = string.Format("Experience Gained\n<color=#5ECEEA>{0}</color>", Game.Current.myHero.TotalExperience - Game.Current.oldValues[1]);
         DataFields[2].text = string.Format("Enemies Defeated\n<color=#5ECEEA>{0}</color>", Game.Current.myHero.Kills - Game.Current.oldValues[2]);
 
-        float timeInNextDungeon = Game.Current.myHero.TimePlayed - Game.Current.oldValues[3];
+        float secondsInArea = Game.Current.myHero.TimePlayed - Game.Current.oldValues[3];
         // Hours wrap at a day, so an area longer than 24 hours shows only the remainder.
-        System.TimeSpan timePlayed = System.TimeSpan.FromSeconds(timeInNextDungeon);
+        System.TimeSpan timeInArea = System.TimeSpan.FromSeconds(secondsInArea);
 
-        DataFields[3].text = string.Format("Time in Area\n<color=#5ECEEA>{0:00}:{1:00}:{2:00}</color>", timePlayed.Hours, timePlayed.Minutes, timePlayed.Seconds);
+        DataFields[3].text = string.Format("Time in Area\n<color=#5ECEEA>{0:00}:{1:00}:{2:00}</color>", timeInArea.Hours, timeInArea.Minutes, timeInArea.Seconds);
 
         // Reward is 1.5 times the experience gained in the area, truncated; for example 45 gained
         // gives 67.
         rewardExp = (int)((Game.Current.myHero.TotalExperience- Game.Current.oldValues[1]) * 1.5f);
         // The '$' placeholder is replaced by a newline on the next line.
-        AdBtn.GetComponentInChildren<Text>().text = $"Watch Advert$<size=20><color=#5ECEEA>Free " + rewardExp + " XP!</color></size>";
+        AdBtn.GetComponentInChildren<Text>().text = "Watch Advert$<size=20><color=#5ECEEA>Free " + rewardExp + " XP!</color></size>";
         AdBtn.GetComponentInChildren<Text>().text = AdBtn.GetComponentInChildren<Text>().text.Replace('$', '\n');
 
         // The label is written before the button may be hidden: GetComponentInChildren finds
